@@ -1,0 +1,31 @@
+using System;
+
+namespace BeltaLin.Repository
+{
+    public class DataWorker
+    {
+        private static Database _database;
+
+        public DataWorker(string name, string connectionString)
+        {
+            try
+            {
+                DatabaseFactory factory = new DatabaseFactory(name, connectionString);
+
+                _database = factory.CreateDatabase();
+            }
+            catch (Exception ex)
+            {
+                throw (ex);
+            }
+        }
+
+        public static Database database
+        {
+            get
+            {
+                return _database;
+            }
+        }
+    }
+}
