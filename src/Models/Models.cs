@@ -1,6 +1,43 @@
 namespace BeltaLin.Models
 {
     /// <summary>
+    /// Customer of the order given by CodigoPedido.
+    /// </summary>
+    public class Client
+    {
+        public int Codigo { get; set; }
+        public string Nome { get; set; }
+        public string TelefoneResidencial { get; set; }
+        public string TelefoneCelular { get; set; }
+        public string TelefoneComercial { get; set; }
+        public string CpfCnpj { get; set; }
+        public string InscricaoEstadual { get; set; }
+        public string Email { get; set; }
+        public string DataNasc { get; set; }
+        public int CodigoPedido { get; set; }
+    }
+    /// <summary>
+    /// Delivery address and contact for the order given by CodigoPedido.
+    /// </summary>
+    public class DeliveryData
+    {
+        public string Nome { get; set; }
+        public string Rg { get; set; }
+        public string Endereco { get; set; }
+        public string Numero { get; set; }
+        public string Complemento { get; set; }
+        public string Instrucoes { get; set; }
+        public string Bairro { get; set; }
+        public string Cep { get; set; }
+        public string Cidade { get; set; }
+        public string Estado { get; set; }
+        public string Email { get; set; }
+        public string TelefoneResidencial { get; set; }
+        public string TelefoneCelular { get; set; }
+        public string TelefoneComercial { get; set; }
+        public int CodigoPedido { get; set; }
+    }
+    /// <summary>
     /// One stock row for a site, stock location and size combination, filled column by column from
     /// ADD_EC_ESTOQUE.
     /// </summary>
