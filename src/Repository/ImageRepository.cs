@@ -61,7 +61,7 @@ namespace BeltaLin.Repository
                                             {
                                                 Codigo = Convert.ToString(reader["ID"]),
                                                 Variacao = Convert.ToString(reader["GRADECOR"]),
-                                                Posicao = 1,
+                                                Posicao = i + 1,
                                                 Opcao = opcao,
                                                 Url = url
                                             };
