@@ -83,9 +83,9 @@ namespace BeltaLin.Repository
 
                             "' FROM DUAL WHERE NOT EXISTS(SELECT CODIGO_PEDIDO FROM TEMP_EC_PEDIDOS WHERE CODIGO_PEDIDO = '" + pedido.CodigoPedido.ToString() + "')";
 
-                            IDbConnection connection = database.CreateOpenConnection();
-                            IDbCommand command = database.CreateCommand(insert, connection);
-                            IDataReader reader = command.ExecuteReader();
+                            using IDbConnection connection = database.CreateOpenConnection();
+                            using IDbCommand command = database.CreateCommand(insert, connection);
+                            using IDataReader reader = command.ExecuteReader();
                         }
                     }
                 }
@@ -118,9 +118,9 @@ namespace BeltaLin.Repository
 
                     "' FROM DUAL WHERE NOT EXISTS(SELECT CODIGO FROM temp_ec_itens WHERE CODIGO_PEDIDO = '" + item.CodigoPedido.ToString() + "' AND CODIGO = '" + EscapeSql(item.Codigo) + "')";
 
-                    IDbConnection connection = database.CreateOpenConnection();
-                    IDbCommand command = database.CreateCommand(insert, connection);
-                    IDataReader reader = command.ExecuteReader();
+                    using IDbConnection connection = database.CreateOpenConnection();
+                    using IDbCommand command = database.CreateCommand(insert, connection);
+                    using IDataReader reader = command.ExecuteReader();
                 }
 
                 foreach (var cliente in listCliente)
@@ -139,9 +139,9 @@ namespace BeltaLin.Repository
 
                                 "' FROM DUAL WHERE NOT EXISTS(SELECT CODIGO_PEDIDO FROM temp_ec_cliente WHERE CODIGO_PEDIDO = '" + cliente.CodigoPedido.ToString() + "')";
 
-                    IDbConnection connection = database.CreateOpenConnection();
-                    IDbCommand command = database.CreateCommand(insert, connection);
-                    IDataReader reader = command.ExecuteReader();
+                    using IDbConnection connection = database.CreateOpenConnection();
+                    using IDbCommand command = database.CreateCommand(insert, connection);
+                    using IDataReader reader = command.ExecuteReader();
                 }
 
                 foreach (var dadosEntrega in listDadosEntrega)
@@ -165,9 +165,9 @@ namespace BeltaLin.Repository
 
                     "' FROM DUAL WHERE NOT EXISTS(SELECT CODIGO_PEDIDO FROM temp_ec_dados_entrega WHERE CODIGO_PEDIDO = '" + dadosEntrega.CodigoPedido.ToString() + "')";
 
-                    IDbConnection connection = database.CreateOpenConnection();
-                    IDbCommand command = database.CreateCommand(insert, connection);
-                    IDataReader reader = command.ExecuteReader();
+                    using IDbConnection connection = database.CreateOpenConnection();
+                    using IDbCommand command = database.CreateCommand(insert, connection);
+                    using IDataReader reader = command.ExecuteReader();
                 }
 
                 foreach (var transacao in listTransacao)
@@ -194,9 +194,9 @@ namespace BeltaLin.Repository
                     "'" + transacao.CodigoPedido.ToString() +
                     "' FROM DUAL WHERE NOT EXISTS(SELECT CODIGO_PEDIDO FROM temp_ec_transacao WHERE CODIGO_PEDIDO = '" + transacao.CodigoPedido.ToString() + "' AND IDENT != '"+ transacao.CodigoPedido + "')";
 
-                    IDbConnection connection = database.CreateOpenConnection();
-                    IDbCommand command = database.CreateCommand(insert, connection);
-                    IDataReader reader = command.ExecuteReader();
+                    using IDbConnection connection = database.CreateOpenConnection();
+                    using IDbCommand command = database.CreateCommand(insert, connection);
+                    using IDataReader reader = command.ExecuteReader();
                 }
 
                 foreach (var transporte in listDadosTransporte)
@@ -214,9 +214,9 @@ namespace BeltaLin.Repository
 
                     "' FROM DUAL WHERE NOT EXISTS(SELECT CODIGO_PEDIDO FROM temp_ec_dados_transporte WHERE CODIGO_PEDIDO = '" + transporte.CodigoPedido.ToString() + "')";
 
-                    IDbConnection connection = database.CreateOpenConnection();
-                    IDbCommand command = database.CreateCommand(insert, connection);
-                    IDataReader reader = command.ExecuteReader();
+                    using IDbConnection connection = database.CreateOpenConnection();
+                    using IDbCommand command = database.CreateCommand(insert, connection);
+                    using IDataReader reader = command.ExecuteReader();
                 }
 
                 await Task.CompletedTask;
@@ -235,9 +235,9 @@ namespace BeltaLin.Repository
                                         "when exists " +
                                             "(select 1 from temp_ec_pedidos " +
                                             "where codigo_pedido  = '" + codPedido.ToString() + "')then 'S' else 'N' end as rec_exists from dual";
-                IDbConnection connection = database.CreateOpenConnection();
-                IDbCommand command = database.CreateCommand(select, connection);
-                IDataReader reader = command.ExecuteReader();
+                using IDbConnection connection = database.CreateOpenConnection();
+                using IDbCommand command = database.CreateCommand(select, connection);
+                using IDataReader reader = command.ExecuteReader();
 
                 while (reader.Read())
                 {
@@ -265,9 +265,9 @@ namespace BeltaLin.Repository
                     "CODIGO_STATUS_PEDIDO = '" + statusPedido.ToString() + "'," +
                     "STATUS_TRANSACAO = '" + EscapeSql(statusTransacao) + "'" +
                 "WHERE CODIGO_PEDIDO = '" + codigoPedido.ToString() + "'";
-                IDbConnection connection = database.CreateOpenConnection();
-                IDbCommand command = database.CreateCommand(select, connection);
-                IDataReader reader = command.ExecuteReader();
+                using IDbConnection connection = database.CreateOpenConnection();
+                using IDbCommand command = database.CreateCommand(select, connection);
+                using IDataReader reader = command.ExecuteReader();
             }
             catch (Exception)
             {

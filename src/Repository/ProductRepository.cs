@@ -158,9 +158,9 @@ namespace BeltaLin.Repository
                 lista = lista.Substring(0, lista.Length - 1);
 
                 var select = "UPDATE caprodutos SET dataalteracao = sysdate WHERE produto IN(SELECT ID FROM ADD_EC_GET_PRODUTOS WHERE ID NOT IN(" + lista + "))";
-                var connection = database.CreateOpenConnection();
-                var command = database.CreateCommand(select, connection);
-                var reader = command.ExecuteReader();
+                using var connection = database.CreateOpenConnection();
+                using var command = database.CreateCommand(select, connection);
+                using var reader = command.ExecuteReader();
 
                 await Task.CompletedTask;
             }

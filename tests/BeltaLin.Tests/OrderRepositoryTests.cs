@@ -21,7 +21,8 @@ namespace BeltaLin.Tests
             var entrega = new DeliveryData { Nome = "O'Brien", Endereco = "Rua d'Ajuda", Cidade = "Recife", TelefoneComercial = "8133", CodigoPedido = 7001 };
             var transacao = new TransactionData { Data = "2026-12-01", Parcelas = 3, Ident = "TX-1", NomeConta = "Conta", CodigoPedido = 7001 };
             var transporte = new TransportData { Modalidade = "PAC", CodigoRastreio = "BR1", DataEntrega = "2026-12-09", CodigoPedido = 7001 };
-            var repository = new OrderRepository(Settings.Name, Settings.ConnectionString);
+            // One pooled connection: a save that leaves its connection open can't make the next one.
+            var repository = new OrderRepository(Settings.Name, Settings.ConnectionString + ";Maximum Pool Size=1");
 
             async Task Save() => await repository.SavePedidos(new List<Order> { pedido }, new List<Item> { item }, new List<Client> { cliente },
                 new List<DeliveryData> { entrega }, new List<TransactionData> { transacao }, new List<TransportData> { transporte });

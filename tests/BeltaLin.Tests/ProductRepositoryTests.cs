@@ -81,7 +81,10 @@ namespace BeltaLin.Tests
                 Settings.Insert("caprodutos", produto, antes);
             }
 
-            await _repository.UpdateProdutos(new List<int> { 2, 3 });
+            // One pooled connection: an update that leaves its connection open can't make the next one.
+            var repository = new ProductRepository(Settings.Name, Settings.ConnectionString + ";Maximum Pool Size=1");
+            await repository.UpdateProdutos(new List<int> { 2, 3 });
+            await repository.UpdateProdutos(new List<int> { 2, 3 });
 
             var datas = Settings.Query("SELECT produto, dataalteracao FROM caprodutos ORDER BY produto")
                 .Select(row => (DateTime)row[1]).ToList();
