@@ -155,6 +155,8 @@ namespace BeltaLin.Repository
                 {
                     lista += produto + ",";
                 }
+                if (lista.Length == 0)
+                    return;
                 lista = lista.Substring(0, lista.Length - 1);
 
                 var select = "UPDATE caprodutos SET dataalteracao = sysdate WHERE produto IN(SELECT ID FROM ADD_EC_GET_PRODUTOS WHERE ID NOT IN(" + lista + "))";

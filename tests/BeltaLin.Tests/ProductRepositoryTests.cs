@@ -68,7 +68,7 @@ namespace BeltaLin.Tests
         }
 
         [Fact]
-        public async Task UpdateProdutosMarksTheViewsProductsThatAreNotGiven()
+        public async Task UpdateProdutosMarksTheViewsProductsThatAreNotGivenAndNoneForAnEmptyList()
         {
             var antes = new DateTime(2020, 1, 1);
             Settings.Query("DELETE FROM caprodutos");
@@ -83,6 +83,7 @@ namespace BeltaLin.Tests
 
             // One pooled connection: an update that leaves its connection open can't make the next one.
             var repository = new ProductRepository(Settings.Name, Settings.ConnectionString + ";Maximum Pool Size=1");
+            await repository.UpdateProdutos(new List<int>());
             await repository.UpdateProdutos(new List<int> { 2, 3 });
             await repository.UpdateProdutos(new List<int> { 2, 3 });
 
