@@ -192,7 +192,7 @@ namespace BeltaLin.Repository
                     "'" + EscapeSql(transacao.IdentificadorConta) + "'," +
                     "'" + EscapeSql(transacao.NomeConta) + "'," +
                     "'" + transacao.CodigoPedido.ToString() +
-                    "' FROM DUAL WHERE NOT EXISTS(SELECT CODIGO_PEDIDO FROM temp_ec_transacao WHERE CODIGO_PEDIDO = '" + transacao.CodigoPedido.ToString() + "' AND IDENT != '"+ transacao.CodigoPedido + "')";
+                    "' FROM DUAL WHERE NOT EXISTS(SELECT CODIGO_PEDIDO FROM temp_ec_transacao WHERE CODIGO_PEDIDO = '" + transacao.CodigoPedido.ToString() + "' AND IDENT = '" + EscapeSql(transacao.Ident) + "')";
 
                     using IDbConnection connection = database.CreateOpenConnection();
                     using IDbCommand command = database.CreateCommand(insert, connection);

@@ -9,7 +9,7 @@ namespace BeltaLin.Tests
         private static readonly string[] Tabelas = { "temp_ec_pedidos", "temp_ec_itens", "temp_ec_cliente", "temp_ec_dados_entrega", "temp_ec_transacao", "temp_ec_dados_transporte" };
 
         [Fact]
-        public async Task SavePedidosWritesEachTableOnceAndUpdatesTheStatusOfAnOrderAlreadyThere()
+        public async Task SavePedidosWritesEachRowOnceAndUpdatesTheStatusOfAnOrderAlreadyThere()
         {
             foreach (var tabela in Tabelas)
             {
@@ -47,6 +47,10 @@ namespace BeltaLin.Tests
                 Settings.Query("SELECT DATA, PARCELAS, IDENT, NOME_CONTA, CODIGO_PEDIDO FROM temp_ec_transacao")[0]);
             Assert.Equal(new object[] { "PAC", "BR1", "2026-12-09", "7001" },
                 Settings.Query("SELECT MODALIDADE, CODIGO_RASTREIO, DATA_ENTREGA, CODIGO_PEDIDO FROM temp_ec_dados_transporte")[0]);
+
+            transacao.Ident = "TX-2";
+            await Save();
+            Assert.Equal(new object[] { "TX-1", "TX-2" }, Settings.Query("SELECT IDENT FROM temp_ec_transacao ORDER BY IDENT").Select(row => row[0]));
         }
     }
 }
