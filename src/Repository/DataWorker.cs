@@ -16,7 +16,7 @@ namespace BeltaLin.Repository
             }
             catch (Exception ex)
             {
-                throw (ex);
+                throw;
             }
         }
 

@@ -65,9 +65,9 @@ namespace BeltaLin.Repository
             }
             catch (Exception ex)
             {
-                // Only the message is rethrown, so the original exception type and stack trace do
-                // not reach the caller.
-                throw new Exception(ex.Message);
+                // The message is rethrown in a plain Exception, with the original one, its type and
+                // stack trace as the inner exception.
+                throw new Exception(ex.Message, ex);
             }
         }
     }
