@@ -14,7 +14,7 @@ namespace BeltaLin.Repository
 
                 _database = factory.CreateDatabase();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
