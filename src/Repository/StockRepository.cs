@@ -35,7 +35,7 @@ namespace BeltaLin.Repository
                                 // Each column is converted by name, so a renamed or missing column
                                 // makes the indexer throw. A DBNull in any Int32 or Int64 column
                                 // fails conversion, while the string columns become empty strings.
-                                var items = new Estoque
+                                var estoque = new Estoque
                                 {
                                     Id = Convert.ToInt64(reader["id"]),
                                     Estabelecimento = Convert.ToInt32(reader["estabelecimento"]),
@@ -51,7 +51,7 @@ namespace BeltaLin.Repository
                                 };
 
                                 // An empty table yields an empty list, never null.
-                                estoqueList.Add(items);
+                                estoqueList.Add(estoque);
                             }
                         }
                     }
