@@ -260,13 +260,13 @@ namespace BeltaLin.Repository
         {
             try
             {
-                var select = "UPDATE TEMP_EC_PEDIDOS " +
+                var update = "UPDATE TEMP_EC_PEDIDOS " +
                     "SET DES_LOJA_STATUS_PEDIDO = '" + EscapeSql(descStatusPedido) + "'," +
                     "CODIGO_STATUS_PEDIDO = '" + statusPedido.ToString() + "'," +
                     "STATUS_TRANSACAO = '" + EscapeSql(statusTransacao) + "'" +
                 "WHERE CODIGO_PEDIDO = '" + codigoPedido.ToString() + "'";
                 using IDbConnection connection = database.CreateOpenConnection();
-                using IDbCommand command = database.CreateCommand(select, connection);
+                using IDbCommand command = database.CreateCommand(update, connection);
                 using IDataReader reader = command.ExecuteReader();
             }
             catch (Exception)

@@ -159,9 +159,9 @@ namespace BeltaLin.Repository
                     return;
                 lista = lista.Substring(0, lista.Length - 1);
 
-                var select = "UPDATE caprodutos SET dataalteracao = sysdate WHERE produto IN(SELECT ID FROM ADD_EC_GET_PRODUTOS WHERE ID NOT IN(" + lista + "))";
+                var update = "UPDATE caprodutos SET dataalteracao = sysdate WHERE produto IN(SELECT ID FROM ADD_EC_GET_PRODUTOS WHERE ID NOT IN(" + lista + "))";
                 using var connection = database.CreateOpenConnection();
-                using var command = database.CreateCommand(select, connection);
+                using var command = database.CreateCommand(update, connection);
                 using var reader = command.ExecuteReader();
 
                 await Task.CompletedTask;
