@@ -40,7 +40,7 @@ namespace BeltaLin
                 var precos = await _productRepository.GetProdutoPrecos();
                 var imagens = await _imageRepository.GetImagens();
 
-                _log.AddLog($"{DateTimeOffset.Now}: {estoque.Count} estoques, {produtos.Count} produtos, {precos.Count} precos, {imagens.Sum(imagem => imagem.Count)} imagens");
+                _log.AddLog($"{DateTimeOffset.Now}: {estoque.Count} estoques, {produtos.Count} produtos, {precos.Count} precos, {imagens.Sum(imagensProduto => imagensProduto.Count)} imagens");
 
                 await Task.Delay(1000, stoppingToken);
             }
